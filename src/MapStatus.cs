@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Grid size must match the 30-column, 10-row layout DecodeMap hard-codes.
+/// </summary>
+public class MapStatus : MonoBehaviour
+{
+    //マップ横幅
+    public const int MAP_WIDTH = 30;
+    //マップ縦幅
+    public const int MAP_HEIGHT = 10;
+    //元テクスチャのUnityワールド座標系での大きさ
+    public const float MAPCHIP_SIZE = 0.64f;
+    //各マップテキストファイルが置かれている場所を指定
+    public const string MAP_FILE_LOCATION = "/Resources/Map/";
+}
