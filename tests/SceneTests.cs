@@ -22,7 +22,7 @@ public class SceneTests
         Title();
         MapBuilder.stageNum = stage;
         Engine.Load("main");
-        Scenes.Play("-");
+        Scenes.Play("- 5");
     }
 
     internal static Transform Player => Scenes.scroll.target;
