@@ -111,12 +111,14 @@ namespace UnityEngine
             {
                 Vector2 v = body.velocity + body.force / body.mass * dt + new Vector2(0f, Gravity * dt);
                 body.force = Vector2.zero;
-                body.velocity = new Vector2(FrozenX(body) ? 0f : Math.Clamp(v.x, -cap, cap), Math.Clamp(v.y, -cap, cap));
+                if (FrozenX(body)) v.x = 0f;
+                float speed = (float)Math.Sqrt(v.x * v.x + v.y * v.y);
+                body.velocity = speed > cap ? v * (cap / speed) : v;
                 body.transform.position += (Vector3)(body.velocity * dt);
             }
 
-            // Lower bodies settle first, those that never move sideways before all; each is pushed
-            // out of the colliders without a body or with one that has settled.
+            // Bodies that never move sideways settle first, then the lower before the higher; each is
+            // pushed out of the colliders without a dynamic body or with one that has settled.
             var settled = new HashSet<Rigidbody2D>();
             foreach (var body in bodies.OrderBy(b => FrozenX(b) ? 0 : 1).ThenBy(b => b.transform.position.y))
             {
