@@ -46,6 +46,7 @@ public class JobTests
         float start = Player.position.x;
         Play("right 10");
         Assert.Equal(start + 0.48f, Player.position.x, 2);
+        Assert.Same(Controller.moveSprite[1], Player.GetComponent<SpriteRenderer>().sprite);
         Play("left 10");
         Assert.Equal(start, Player.position.x, 2);
         Play("right 200");
@@ -87,6 +88,9 @@ public class JobTests
         Assert.True(Controller.isHavingEgg);
         Assert.Equal(Player.position.y + 0.64f, Controller.egg.transform.position.y, 2);
         Assert.Equal(1.26f, Player.GetComponent<BoxCollider2D>().size.y, 2);
+        float x = Player.position.x;
+        Play("left 10");
+        Assert.Equal(x - 0.36f, Player.position.x, 2);
         Play("- 30", "z", "- 20");
         Assert.False(Controller.isHavingEgg);
         Assert.Equal(Player.position.x, Controller.egg.transform.position.x, 2);
