@@ -54,13 +54,14 @@ public static class Scenes
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }
 
-    // Each chip is 0.64 square; flat chips fill the lower half.
-    private static GameObject Chip(string tag, float width, float height, float offsetY)
+    // Each chip is 0.64 square, with its script; flat chips fill the lower half.
+    private static GameObject Chip<T>(string tag, float width, float height, float offsetY) where T : Component, new()
     {
         var chip = new GameObject(tag) { tag = tag };
         var box = chip.AddComponent<BoxCollider2D>();
         box.size = new Vector2(width, height);
         box.offset = new Vector2(0f, offsetY);
+        chip.AddComponent<T>();
         return chip.AsPrefab();
     }
 
@@ -77,20 +78,15 @@ public static class Scenes
         return foot.AsPrefab();
     }
 
-    private static GameObject Floor()
-    {
-        var chip = Chip("Floor", 0.64f, 0.64f, 0f);
-        chip.AddComponent<FloorController>();
-        return chip;
-    }
+    private static GameObject Floor() => Chip<FloorController>("Floor", 0.64f, 0.64f, 0f);
 
     private static GameObject Player()
     {
-        var chip = Chip("Player", 0.5f, 0.62f, 0f);
+        var chip = Chip<PlayerController>("Player", 0.5f, 0.62f, 0f);
         chip.AddComponent<Rigidbody2D>();
         chip.AddComponent<SpriteRenderer>();
         chip.AddComponent<AudioSource>();
-        var player = chip.AddComponent<PlayerController>();
+        var player = chip.GetComponent<PlayerController>();
         player.moveSprite = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
         player.deadParticle = new GameObject("deadParticle").AsPrefab();
         player.foot = Foot(chip, 0.4f);
@@ -99,38 +95,25 @@ public static class Scenes
 
     private static GameObject Egg()
     {
-        var chip = Chip("Egg", 0.5f, 0.6f, 0f);
+        var chip = Chip<EggController>("Egg", 0.5f, 0.6f, 0f);
         chip.AddComponent<Rigidbody2D>();
-        chip.AddComponent<EggController>();
         return chip;
     }
 
     private static GameObject Switch(float angle)
     {
-        var chip = Chip("Switch", 0.64f, 0.32f, -0.16f);
+        var chip = Chip<GravitySwitch>("Switch", 0.64f, 0.32f, -0.16f);
         chip.transform.localRotation = Quaternion.Euler(0f, 0f, angle);
-        chip.AddComponent<GravitySwitch>();
         return chip;
     }
 
-    private static GameObject Needle()
-    {
-        var chip = Chip("Needle", 0.64f, 0.32f, -0.16f);
-        chip.AddComponent<Needle>();
-        return chip;
-    }
+    private static GameObject Needle() => Chip<Needle>("Needle", 0.64f, 0.32f, -0.16f);
 
-    private static GameObject Goal()
-    {
-        var chip = Chip("Goal", 0.64f, 0.64f, 0f);
-        chip.AddComponent<Goal>();
-        return chip;
-    }
+    private static GameObject Goal() => Chip<Goal>("Goal", 0.64f, 0.64f, 0f);
 
     private static GameObject Box()
     {
-        var chip = Chip("Box", 0.6f, 0.6f, 0f);
-        chip.AddComponent<Rigidbody2D>();
+        var chip = Chip<Rigidbody2D>("Box", 0.6f, 0.6f, 0f);
         Foot(chip, 0.3f);
         return chip;
     }
