@@ -6,6 +6,9 @@ public class GroundDetection : MonoBehaviour
 
     public GameObject parent;
 
+    // True from a box's switch press until its foot leaves the switch.
+    private bool isSwitched;
+
 
     // Start is called before the first frame update
     void Start()
@@ -31,10 +34,11 @@ public class GroundDetection : MonoBehaviour
         }
         
         // A box landing on a switch flips the map without any key press.
-        if (collision.gameObject.tag == "Switch" && parent.tag == "Box")
+        // Once per landing, so a box still on the switch after the flip does not flip it again.
+        if (collision.gameObject.tag == "Switch" && parent.tag == "Box" && !isSwitched)
         {
             collision.gameObject.GetComponent<GravitySwitch>().SwitchGravity();
-            collision = null;
+            isSwitched = true;
         }
     }
 
@@ -42,5 +46,6 @@ public class GroundDetection : MonoBehaviour
     {
         // Any exit clears grounding, even while another collider is still touched.
         isNotJump = false;
+        if (collision.gameObject.tag == "Switch") isSwitched = false;
     }
 }

@@ -249,6 +249,9 @@ public class PlayerController : MonoBehaviour
         {
             isEgg = true;
         }
+
+        // The clear sound plays once as goal contact starts, with or without the egg.
+        if (collision.gameObject.tag == "Goal") PlaySE(se_clear);
     }
 
     //プレイヤーがスイッチや針に当たったとき
@@ -274,8 +277,7 @@ public class PlayerController : MonoBehaviour
         //ゴールにたまごを持って到達すると次ステージ
         if (collision.gameObject.tag == "Goal")
         {
-            PlaySE(se_clear);
-            // Sound plays on any goal contact; the stage only advances when carrying the egg.
+            // The stage only advances when carrying the egg.
             if( isHavingEgg ) collision.gameObject.GetComponent<Goal>().OnGoal();
         }
     }
