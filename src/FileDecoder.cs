@@ -20,7 +20,7 @@ public class FileDecoder : MonoBehaviour
     public static Map_type[] DecodeMap(string file_name)
     {
         // Fixed 30x10 grid; rows missing from the file stay MAP_NONE, the enum default.
-        Map_type[] mapdata = new Map_type[30 * 10];
+        Map_type[] mapdata = new Map_type[MapStatus.MAP_WIDTH * MapStatus.MAP_HEIGHT];
           
         FileInfo fi = new FileInfo(Application.dataPath + MapStatus.MAP_FILE_LOCATION + file_name);
         using (StreamReader sr = new StreamReader(fi.OpenRead(), Encoding.UTF8))
@@ -29,11 +29,11 @@ public class FileDecoder : MonoBehaviour
             int lineno = 0;
             while ((line = sr.ReadLine()) != null)
             {
-                for (int i = 0; i < 30; i++)
+                for (int i = 0; i < MapStatus.MAP_WIDTH; i++)
                 {
                     // Each line must hold at least 30 characters or line[i] throws; characters
                     // past 30 are ignored.
-                    mapdata[lineno * 30 + i] = DecodeMapType(line[i]);
+                    mapdata[lineno * MapStatus.MAP_WIDTH + i] = DecodeMapType(line[i]);
                 }
                 lineno++;
                 // Stops after MAP_HEIGHT rows so extra lines never index past the 300-cell array.

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Grid size must match the 30-column, 10-row layout DecodeMap hard-codes.
+/// Grid and chip sizes shared by DecodeMap and BuildMap.
 /// </summary>
 public class MapStatus : MonoBehaviour
 {
