@@ -33,8 +33,8 @@ public class EggController : MonoBehaviour
             }
 
             rb2d.constraints = RigidbodyConstraints2D.FreezePositionX | RigidbodyConstraints2D.FreezeRotation;
-            // Pinned one chip (0.64) above the carrier every frame, overriding physics.
-            transform.position = new Vector2(parent.transform.position.x, parent.transform.position.y + 0.64f);
+            // Pinned one chip above the carrier every frame, overriding physics.
+            transform.position = new Vector2(parent.transform.position.x, parent.transform.position.y + MapStatus.MAPCHIP_SIZE);
         }
     }
 }

@@ -183,19 +183,18 @@ public class PlayerController : MonoBehaviour
             egg.GetComponent<EggController>().isNothaved = false;
 
             //たまごなくても落ちないようにする
-            Vector2 tmp = new Vector2(transform.position.x, transform.position.y + 0.64f);
-            egg.transform.position = tmp;
+            egg.transform.position = new Vector2(transform.position.x, transform.position.y + MapStatus.MAPCHIP_SIZE);
 
             //たまご持ってるときはジャンプ力
             jumpForce = 215;
 
             //当たり判定拡張
             gameObject.GetComponent<BoxCollider2D>().size = new Vector2(gameObject.GetComponent<BoxCollider2D>().size.x,
-                gameObject.GetComponent<BoxCollider2D>().size.y + 0.64f);
+                gameObject.GetComponent<BoxCollider2D>().size.y + MapStatus.MAPCHIP_SIZE);
             // Collider grows one chip upward and shifts half a chip, so the bottom edge stays at
             // the feet while the top covers the egg.
             gameObject.GetComponent<BoxCollider2D>().offset = new Vector2(gameObject.GetComponent<BoxCollider2D>().offset.x,
-                gameObject.GetComponent<BoxCollider2D>().offset.y + 0.64f / 2);
+                gameObject.GetComponent<BoxCollider2D>().offset.y + MapStatus.MAPCHIP_SIZE / 2);
 
             // The egg's own collider is off while carried so it does not push against the player.
             egg.GetComponent<BoxCollider2D>().enabled = false;
@@ -224,18 +223,17 @@ public class PlayerController : MonoBehaviour
             egg.GetComponent<EggController>().isNothaved = true;
 
             //たまごレイヤーの高さ調整
-            Vector2 tmp = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y - 0.72f);
-            egg.transform.position = tmp;
+            egg.transform.position = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y - 0.72f);
 
             //跳躍力調整
             jumpForce = 310;
 
             //当たり判定を戻す
             gameObject.GetComponent<BoxCollider2D>().size = new Vector2(gameObject.GetComponent<BoxCollider2D>().size.x,
-                gameObject.GetComponent<BoxCollider2D>().size.y - 0.64f);
+                gameObject.GetComponent<BoxCollider2D>().size.y - MapStatus.MAPCHIP_SIZE);
             // Undoes exactly the size and offset change made in GetEgg; the two must stay paired.
             gameObject.GetComponent<BoxCollider2D>().offset = new Vector2(gameObject.GetComponent<BoxCollider2D>().offset.x,
-                gameObject.GetComponent<BoxCollider2D>().offset.y - 0.64f / 2);
+                gameObject.GetComponent<BoxCollider2D>().offset.y - MapStatus.MAPCHIP_SIZE / 2);
             egg.GetComponent<BoxCollider2D>().enabled = true;
 
             egg_timer = 30;
