@@ -22,7 +22,7 @@ public class ChangerBGM : MonoBehaviour
         // at i=60 both sources play at 0.5.
         for (int i = 0; i <= frame; i++)
         {
-            float x = (float)i / (float)frame;
+            float x = (float)i / frame;
             a.volume = isA ? 1f - x : x;
             b.volume = isA ? x : 1f - x;
             yield return null;
