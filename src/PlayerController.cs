@@ -93,7 +93,7 @@ public class PlayerController : MonoBehaviour
         
         // Speed is chosen before Move so this frame already uses the current carry and ground
         // state.
-        SppedController();
+        SpeedController();
 
         //回転中は動けない
         if (!rotater.GetComponent<MapRotater>().isRotating)
@@ -288,7 +288,7 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    private void SppedController()
+    private void SpeedController()
     {
         if (egg.GetComponent<EggController>().isNothaved)
         {
